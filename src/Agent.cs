@@ -154,7 +154,7 @@ public class Agent : MonoBehaviour {
      {
          if (index_num > 31)
              return false;
-         return (check_num & (1 << (index_num))) > 0;
+         return (check_num & (1 << (index_num))) != 0;
      }
 
     public static void ShowGameObject(Transform trans_parent, string str_child)

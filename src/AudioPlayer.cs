@@ -75,7 +75,7 @@ public class AudioPlayer : MonoBehaviour
             }
         }
 
-        if (PlayerPrefs.GetInt("MicroRacers_is_sound_on",1) == 1 && music_list.Count > 0)
+        if (PlayerPrefs.GetInt(Agent.PROJECT_NAME + "is_sound_on",1) == 1 && music_list.Count > 0)
         {
             playMusic(music_list[Random.Range(0, music_list.Count)]);
         }

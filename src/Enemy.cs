@@ -65,7 +65,7 @@ public class Enemy : MonoBehaviour {
 			return;
 		}
 		StateLogic();
-		if(turnValue.x>0.1f){
+		if(Mathf.Abs(turnValue.x)>0.1f){
 			transform.localRotation *= Quaternion.Euler(0, turnSpeed*turnValue.x*Time.deltaTime, 0);
 		}
 		if(turnValue.y>0.1f){

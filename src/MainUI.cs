@@ -514,12 +514,14 @@ public class MainUI : MonoBehaviour {
     // 音量变化
     public void OnSoundVolumeChange()
     {
+        sound_volume = sound_slider.value;
         AudioPlayer.instance.setSoundVolume(sound_slider.value); 
     }
 
     // 音量变化
     public void OnMusicVolumeChange()
     {
+        music_volume = music_slider.value;
         AudioPlayer.instance.setMusicVolume(music_slider.value);
     }
 
