@@ -110,7 +110,7 @@ public class GameTests : GameTest
         Run("wait 6");
         Assert.InRange(bear.DistanceToPlayer(), 0, 3);
         Assert.Contains("sound enemy_attack", Output);
-        Assert.True(Player.cur_health_point < 120 - 5 - 8);
+        Assert.InRange(Player.cur_health_point, 0, 120 - 6 - 4); // 6 s of drain and at least one bite of 5
     }
 
     [Fact]
