@@ -86,7 +86,7 @@ namespace UnityEngine
         public bool loop, playOnAwake = true;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
-        public float time { get; private set; }
+        float time;
 
         public void Play()
         {
@@ -139,12 +139,11 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        List<int[]> submeshes = new List<int[]> { new int[0] };
+        public int[] triangles = new int[0];
 
-        public int[] triangles { get { return submeshes[0]; } set { submeshes = new List<int[]> { value }; } }
-        public int subMeshCount { get { return submeshes.Count; } set { while (submeshes.Count < value) submeshes.Add(new int[0]); } }
-        public int[] GetTriangles(int submesh) { return submeshes[submesh]; }
-        public void SetTriangles(int[] indices, int submesh) { subMeshCount = submesh + 1; submeshes[submesh] = indices; }
+        // One submesh: the triangle list.
+        public int subMeshCount { get { return 1; } }
+        public int[] GetTriangles(int submesh) { return triangles; }
     }
 
     public class MeshFilter : Component
@@ -223,7 +222,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
@@ -254,7 +252,7 @@ namespace UnityEngine
                         || !Slab(ray.origin.y, ray.direction.y, min.y, max.y, ref near, ref far)
                         || !Slab(ray.origin.z, ray.direction.z, min.z, max.z, ref near, ref far)) continue;
                     best = near;
-                    hit = new RaycastHit { point = ray.origin + ray.direction * near, distance = near, collider = col };
+                    hit = new RaycastHit { point = ray.origin + ray.direction * near, collider = col };
                 }
             }
             return hit.collider != null;
