@@ -40,8 +40,13 @@ public abstract class GameTest
     });
 
     protected string Output { get { return output.ToString(); } }
-    protected void ClearOutput() { output.GetStringBuilder().Clear(); }
-    protected void Run(params string[] commands) { foreach (string c in commands) Host.Execute(c); }
+    protected void ClearOutput() { Assert.DoesNotContain("error in ", Output); output.GetStringBuilder().Clear(); }
+    // Runs the host's commands; a script's error fails the test.
+    protected void Run(params string[] commands)
+    {
+        foreach (string c in commands) Host.Execute(c);
+        Assert.DoesNotContain("error in ", Output);
+    }
 
     // The first object of that name, or a path "A/B" below it.
     protected static GameObject Obj(string path)
