@@ -49,6 +49,9 @@ public abstract class GameTest
     }
 
     // The first object of that name, or a path "A/B" below it.
+    // What one command printed.
+    protected string Run1(string command) { ClearOutput(); Run(command); return Output; }
+
     protected static GameObject Obj(string path)
     {
         string[] parts = path.Split('/', 2);

@@ -211,7 +211,7 @@ public class GameTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(0, Pos("pause_ui").y);
         Assert.Contains("ad: INTERSTITIAL_AD at PAUSE", Output);
-        Assert.Contains("not clickable", (Run1("click AttackBtn")));
+        Assert.Contains("not clickable", Run1("click AttackBtn"));
         float hp = Player.cur_health_point;
         Run("wait 1");
         Assert.Equal(hp, Player.cur_health_point);
@@ -221,5 +221,4 @@ public class GameTests : GameTest
         Assert.True(Shown("EasyJoystick_L"));
     }
 
-    string Run1(string command) { ClearOutput(); Run(command); return Output; }
 }

@@ -55,7 +55,6 @@ public class MenuTests : GameTest
         Assert.Contains("ad: INTERSTITIAL_AD at CUSTOM", Output);
     }
 
-    string Run1(string command) { ClearOutput(); Run(command); return Output; }
 
     [Fact]
     public void UpgradeSpendsMeatRaisesTheLevelAndSaves()
