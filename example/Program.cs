@@ -14,6 +14,8 @@ public static class Host
         Start();
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null && Execute(line)) { }
+        // Unity writes the preferences to disk when the program quits, whatever ends it.
+        PlayerPrefs.Save();
     }
 
     // Registers the scenes and opens the menu (scene 0).
@@ -77,7 +79,7 @@ public static class Host
                 Engine.Run(Number(arg));
                 return !Engine.quit;
             case "look":
-                Look(arg);
+                Look(arg == null ? null : string.Join(" ", words, 1, words.Length - 1));
                 return true;
             case "quit":
                 return false;
@@ -116,6 +118,8 @@ public static class Host
             if (c is AudioSource src && src.isPlaying) s.Append(string.Format(CultureInfo.InvariantCulture, " playing volume={0:F2}", src.volume));
             if (c is MeshFilter filter && filter.sharedMesh != null) s.Append(" vertices=" + filter.sharedMesh.vertices.Length);
             if (c is Renderer renderer && !renderer.enabled) s.Append(" renderer=off");
+            if (c is Light light) s.Append(string.Format(CultureInfo.InvariantCulture, " intensity={0:F2}", light.intensity));
+            if (c is Skybox sky && sky.material != null) s.Append(" sky=" + sky.material.name);
             if (c is NJGMapItem item) s.Append(" map=" + item.type);
         }
         Engine.Out.WriteLine(s.ToString());

@@ -283,13 +283,13 @@ public static class Scenes
         ui.meat_txt = Label("Meat", ui.game_ui);
         ui.debug_txt = Label("Debug", ui.game_ui);
         ui.black_bg = Hidden(Obj("black_bg", root));
-        ui.pause_ui = Obj("pause_ui", root, 0, 430);
+        ui.pause_ui = Obj("PauseUI", root, 0, 430);
         Button("ResumeBtn", ui.pause_ui);
         Button("MainBtn", ui.pause_ui);
         ui.tips_ui = Hidden(Obj("tips_ui", root, 0, 430));
         for (int i = 1; i <= 12; i++) Label("Level" + i, ui.tips_ui).text = "Hunt the " + Kinds[MainUI.level_data_array[i - 1]];
         Button("ContinueBtn", ui.tips_ui);
-        ui.game_over_ui = Obj("game_over_ui", root, 0, 430);
+        ui.game_over_ui = Obj("GameOverUI", root, 0, 430);
         GameObject Result(string name, params string[] buttons)
         {
             GameObject panel = Hidden(Obj(name, ui.game_over_ui));

@@ -209,7 +209,7 @@ public class GameTests : GameTest
         Play("WildPlayBtn");
         Run("click PauseBtn", "wait 0.3");
         Assert.Equal(0, Time.timeScale);
-        Assert.Equal(0, Pos("pause_ui").y);
+        Assert.Equal(0, Pos("PauseUI").y);
         Assert.Contains("ad: INTERSTITIAL_AD at PAUSE", Output);
         Assert.Contains("not clickable", Run1("click AttackBtn"));
         float hp = Player.cur_health_point;
@@ -217,7 +217,7 @@ public class GameTests : GameTest
         Assert.Equal(hp, Player.cur_health_point);
         Run("click ResumeBtn", "wait 0.3");
         Assert.Equal(1, Time.timeScale);
-        Assert.Equal(430, Pos("pause_ui").y);
+        Assert.Equal(430, Pos("PauseUI").y);
         Assert.True(Shown("EasyJoystick_L"));
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -57,16 +59,19 @@ public class MenuTests : GameTest
 
 
     [Fact]
-    public void UpgradeSpendsMeatRaisesTheLevelAndSaves()
+    public void UpgradeSpendsMeatRaisesTheLevelAndIsKeptWhenTheRunEnds()
     {
         Restart(() => Saved(150, 1, 1));
-        Run("click AddBtn", "click HPUpBtn");
+        Engine.Reset();
+        Console.SetIn(new StringReader("click AddBtn\nclick HPUpBtn\nquit\n"));
+        Host.Main();
+        Assert.Contains("sound upgrade", Output);
+        Restart(() => { });
+        Run("click AddBtn");
         Assert.Equal(2, MainUI.hp_level);
         Assert.Equal("50", Text("MeatTxt"));
         Assert.True(Shown("HPLevelBar/Cell1"));
         Assert.Equal("200", Obj("HPUpBtn").transform.Find("Price").GetComponent<UILabel>().text);
-        Assert.Equal(2, PlayerPrefs.GetInt("Wolfhp_level"));
-        Assert.Contains("sound upgrade", Output);
         // 50 meat do not cover the next price of 200 (2^(2-1)*100), nor 100 for power
         Assert.Contains("not clickable", Run1("click HPUpBtn"));
         Assert.Contains("not clickable", Run1("click PowerUpBtn"));

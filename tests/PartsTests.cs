@@ -155,10 +155,11 @@ public class PartsTests : GameTest
         Play("WildPlayBtn");
         UI.Debug("hello");
         Assert.Equal("hello", Text("Debug"));
-        UI.Instance.ShowForm("pause_ui");
-        Assert.True(Shown("pause_ui") && !Shown("GameUI") && !Shown("game_over_ui"));
+        UI.Instance.ShowForm("PauseUI");
+        Assert.True(Shown("PauseUI") && !Shown("GameUI") && !Shown("GameOverUI"));
+        Assert.Equal(0, Time.timeScale);
         UI.Instance.ShowForm("GameUI");
-        Assert.True(Shown("GameUI") && !Shown("pause_ui"));
+        Assert.True(Shown("GameUI") && !Shown("PauseUI"));
         Assert.Equal(1, Time.timeScale);
     }
 

@@ -102,12 +102,14 @@ public class ResultTests : GameTest
             UnityEngine.Random.InitState(seed);
             ClearOutput();
             Run("click WildPlayBtn", "wait 2.5");
-            bool rain = Shown("Rain"), night = Obj("Sun").GetComponent<Light>().intensity < 0.5f;
-            string sky = Obj("Main Camera").GetComponent<Skybox>().material.name;
-            Assert.Equal(rain, Output.Contains("sound rain_music"));
-            Assert.Equal(night, Output.Contains("sound night_music"));
-            Assert.Equal(!night, Output.Contains("sound day_music"));
-            Assert.Equal(night, sky == "dusk_sky" || sky == "night_sky");
+            string sounds = Output, sun = Run1("look Sun"), camera = Run1("look Main Camera");
+            bool rain = Shown("Rain"), night = sun.Contains("intensity=0.20");
+            Assert.True(night || sun.Contains("intensity=1.00"));
+            Assert.Equal(rain, sounds.Contains("sound rain_music"));
+            Assert.Equal(night, sounds.Contains("sound night_music"));
+            Assert.Equal(!night, sounds.Contains("sound day_music"));
+            Assert.Contains("\nMain Camera pos=", camera);
+            Assert.Equal(night, camera.Contains("sky=dusk_sky") || camera.Contains("sky=night_sky"));
             rained |= rain; dry |= !rain; dim |= night; bright |= !night;
         }
         Assert.True(rained && dry && dim && bright);
