@@ -142,7 +142,7 @@ public class Enemy : MonoBehaviour {
 	}
 	
 	void StateLogic(){
-		if(is_sidestepping || is_active==false){
+		if(is_sidestepping || (is_active==false && cur_state!=STATE_DEATH)){
 			return;
 		}
 		float dis = Vector3.Distance(transform.position, player.transform.position);

@@ -205,6 +205,6 @@ public class MyTools
         {
             return;
         } 
-        me.forward = new Vector3(me.position.x - target.position.x, 0, me.position.z - target.position.z) ;
+        me.forward = new Vector3(target.position.x - me.position.x, 0, target.position.z - me.position.z) ;
     }
 }

@@ -107,6 +107,8 @@ public class GameTests : GameTest
         Run("wait 0.1");
         Assert.Equal("Run", Anim("bear").Playing());
         Assert.Contains("sound bear_agitated", Output);
+        Transform bar = Obj("bear/HPBar").transform; // its face turned to the camera, the way the camera looks
+        Assert.True(Vector3.Dot(bar.forward, bar.position - Player.main_cam.position) > 0);
         Run("wait 6");
         Assert.InRange(bear.DistanceToPlayer(), 0, 3);
         Assert.Contains("sound enemy_attack", Output);
