@@ -19,7 +19,7 @@ public class Animal : MonoBehaviour
     private float moveSpeed = 8;
     private float turnSpeed = 55;
 
-    private float chang_time = 0;
+    private float change_time = 0;
 
     private void Awake()
     {
@@ -61,12 +61,12 @@ public class Animal : MonoBehaviour
         {
             transform.localPosition += transform.localRotation * Vector3.right * (moveSpeed * moveValue.y * Time.deltaTime);
         }
-        if (chang_time > 0)
+        if (change_time > 0)
         {
-            chang_time -= Time.deltaTime;
-            if (chang_time < 0)
+            change_time -= Time.deltaTime;
+            if (change_time < 0)
             {
-                chang_time = -1;
+                change_time = -1;
                 if (Random.value < 0.2f)
                 {
                     SetState(STATE_IDLE);
@@ -83,7 +83,7 @@ public class Animal : MonoBehaviour
 
     public void SetState(int state)
     {
-        chang_time = Random.Range(10, 20);
+        change_time = Random.Range(10, 20);
         switch (state)
         {
             case STATE_IDLE:

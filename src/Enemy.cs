@@ -40,7 +40,7 @@ public class Enemy : MonoBehaviour {
 	int cur_state;
 	float delay_time = 3.8f;
 	[HideInInspector]public bool is_active = true;
-	Rigidbody ribd;
+	Rigidbody rigid_body;
 	
 	string cur_anim_state;
 	bool is_sidestepping;
@@ -52,7 +52,7 @@ public class Enemy : MonoBehaviour {
 		player = GameObject.Find ("Player").GetComponent<Player>();
 		anim = GetComponent<Animation>();
 		hp_bar = transform.Find("HPBar").GetComponent<UISlider>();
-		ribd = GetComponent<Rigidbody>();
+		rigid_body = GetComponent<Rigidbody>();
 		SetState(STATE_FREE);
 	}
 	
@@ -101,13 +101,13 @@ public class Enemy : MonoBehaviour {
 		switch(state){
 			case STATE_IDLE:
 				SetMoveValue(0,0);
-				SetTrunValue(0,0);
+				SetTurnValue(0,0);
 				anim.Stop();
 				SetAnimState(ANIME_IDLE);
 				break;
 			case STATE_FREE:
 				SetMoveValue(0,0.4f);
-				SetTrunValue(Random.Range(0.03f, 0.08f)*(Random.value<0.5f?-1:1), 0);
+				SetTurnValue(Random.Range(0.03f, 0.08f)*(Random.value<0.5f?-1:1), 0);
 				SetAnimState(ANIME_WALK);
 				break;
 			case STATE_FOLLOW:
@@ -118,12 +118,12 @@ public class Enemy : MonoBehaviour {
 				break;
 			case STATE_ATTACK:
 				SetMoveValue(0,0);
-				SetTrunValue(0,0);
+				SetTurnValue(0,0);
 				SetAnimState(ANIME_ATTACK);
 				break;
 			case STATE_DEATH:
 				SetMoveValue(0,0);
-				SetTrunValue(0,0);
+				SetTurnValue(0,0);
 				SetAnimState(ANIME_DEATH);
 				transform.Find("HPBar").gameObject.SetActive(false);
 				UI.Instance.AddMeat(meatPoint);
@@ -161,10 +161,10 @@ public class Enemy : MonoBehaviour {
 				break;
 			case STATE_FOLLOW:
 				if(MyTools.AtMyRight(transform, player.transform)){
-					SetTrunValue(1, 0);
+					SetTurnValue(1, 0);
 				}
 				else{
-					SetTrunValue(-1, 0);
+					SetTurnValue(-1, 0);
 				}
 				if(dis>visionRange){
 					SetState(STATE_FREE);
@@ -175,10 +175,10 @@ public class Enemy : MonoBehaviour {
 				break;
 			case STATE_ATTACK:
 				if(MyTools.AtMyRight(transform, player.transform)){
-					SetTrunValue(1, 0);
+					SetTurnValue(1, 0);
 				}
 				else{
-					SetTrunValue(-1, 0);
+					SetTurnValue(-1, 0);
 				}
 				if(anim.IsPlaying(ANIME_ATTACK)==false){
 					player.AddHp(-attackPower);
@@ -214,10 +214,10 @@ public class Enemy : MonoBehaviour {
 				break;
 			case STATE_ESCAPE:
 				if(MyTools.AtMyRight(transform, player.transform)){
-					SetTrunValue(-1, 0);
+					SetTurnValue(-1, 0);
 				}
 				else{
-					SetTrunValue(1, 0);
+					SetTurnValue(1, 0);
 				}
 				if(dis>visionRange){
 					SetState(STATE_FREE);
@@ -300,7 +300,7 @@ public class Enemy : MonoBehaviour {
 		moveValue.x = Mathf.Clamp(right, -1, 1);
 		moveValue.y = Mathf.Clamp(forward, -1, 1);
 	}
-	protected void SetTrunValue(float right, float up){
+	protected void SetTurnValue(float right, float up){
 		turnValue.x = Mathf.Clamp(right, -1, 1);
 		turnValue.y = Mathf.Clamp(up, -1, 1);
 	}
@@ -317,7 +317,7 @@ public class Enemy : MonoBehaviour {
 		}
 		is_sidestepping = true;
 		SetMoveValue(0,1);
-		SetTrunValue(-1, 0);
+		SetTurnValue(-1, 0);
 	}
 	public void StopSidestep(){
 		if(is_sidestepping==false){
@@ -347,10 +347,10 @@ public class Enemy : MonoBehaviour {
 		is_active = flag;
 		anim.enabled = flag;
 		if(flag){
-			ribd.WakeUp();
+			rigid_body.WakeUp();
 		}
 		else{
-			ribd.Sleep();
+			rigid_body.Sleep();
 		}
 	}
  	

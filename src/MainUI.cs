@@ -486,9 +486,9 @@ public class MainUI : MonoBehaviour {
         }
         else
         {
-            int enableCruxingAmount = (int)(Mathf.Pow(2, num - 1) * 100);
-            level_txt.text = enableCruxingAmount.ToString();
-            if (total_meat_num >= enableCruxingAmount)
+            int need_num = (int)(Mathf.Pow(2, num - 1) * 100);
+            level_txt.text = need_num.ToString();
+            if (total_meat_num >= need_num)
             {
                 level_txt.transform.parent.GetComponent<Collider>().enabled = true;
             }

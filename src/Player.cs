@@ -31,7 +31,7 @@ public class Player : MonoBehaviour {
 	private Vector2 moveValue = new Vector2(0.5f, 0.5f);
 	private Vector2 turnValue = new Vector2(0.5f, 0.5f);
 	private float camera_view_state = 1;
-	private float trun_camera_view_timer = -1f;
+	private float turn_camera_view_timer = -1f;
 	[HideInInspector]
 	public float vision_range;
 	[HideInInspector]
@@ -240,12 +240,12 @@ public class Player : MonoBehaviour {
 	public void TurnCameraView() {
 		// The timer is only a toggle: -1 means low camera (height 2), 1 means high camera (height
 		// 11).
-		if (trun_camera_view_timer == -1f) {
-			trun_camera_view_timer = 1f;
+		if (turn_camera_view_timer == -1f) {
+			turn_camera_view_timer = 1f;
 			main_cam.GetComponent<SmoothFollow>().height = 11f;
 		}
 		else  {
-			trun_camera_view_timer = -1f;
+			turn_camera_view_timer = -1f;
 			main_cam.GetComponent<SmoothFollow>().height = 2f;
 		}
 	}
