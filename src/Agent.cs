@@ -146,8 +146,7 @@ public class Agent : MonoBehaviour {
         if (str == null || str.IndexOf(str_pre)==-1)
             return -1;
         string str_num = str.Replace(str_pre, string.Empty);
-        int num = int.Parse(str_num);
-        return num;
+        return int.Parse(str_num);
      }
 
      public static bool CheckIntNum(int check_num, int index_num)

@@ -37,7 +37,7 @@ public class BornPoint : MonoBehaviour
         if (MainUI.selected_mode != 2 && cur_count > 0)
         {
             // 如果距离大于视觉范围+出生范围
-            float dis = Vector3.Distance(transform.position, player.transform.position);
+            float dis = Vector3.Distance(transform.position, player.position);
             if (dis > player.GetComponent<Player>().vision_range + range)
             {
                 for (int i = 0; i < cur_count; i++)

@@ -355,7 +355,6 @@ public class Enemy : MonoBehaviour {
 	}
  	
 	public float DistanceToPlayer(){
-		float dis = Vector3.Distance(this.transform.position, player.transform.position);
-		return dis;
+		return Vector3.Distance(this.transform.position, player.transform.position);
 	}
 }

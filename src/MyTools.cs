@@ -26,8 +26,7 @@ public class MyTools
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
         DateTime nowTime = DateTime.Now;
-        long milliseconds = (long)Math.Round((nowTime - startTime).TotalMilliseconds, MidpointRounding.AwayFromZero);
-        return milliseconds;
+        return (long)Math.Round((nowTime - startTime).TotalMilliseconds, MidpointRounding.AwayFromZero);
     }
 
     public class DB
@@ -156,9 +155,7 @@ public class MyTools
             long v0 = ((long)PlayerPrefs.GetInt(DB_NAME + key + LONGFLAG0, default_v0)) & 0xFFFFFFFF;
             long v1 = PlayerPrefs.GetInt(DB_NAME + key + LONGFLAG1, default_v1);
 
-            long value = (v1 << 32) | (v0 & 0xFFFFFFFF);
-
-            return value;
+            return (v1 << 32) | (v0 & 0xFFFFFFFF);
         }
 
         //PlayerPrefs
@@ -192,7 +189,7 @@ public class MyTools
             return -2;
         }
         Vector3 forward = me.TransformDirection(Vector3.forward);
-        Vector3 toOther = other.transform.position - me.position;
+        Vector3 toOther = other.position - me.position;
         float l1 = Vector3.Distance(forward, Vector3.zero);
         float l2 = Vector3.Distance(toOther, Vector3.zero);
         float d = Vector3.Dot(forward, toOther);

@@ -263,11 +263,11 @@ public class Player : MonoBehaviour {
             Enemy enemy = enemy_obj.GetComponent<Enemy>();           
             if (enemy != null && enemy.is_active &&  enemy.DistanceToPlayer() < attackDistance) {
                 if (IsTurnReady()) {
-                    if (target == null || enemy.cur_hp < target.GetComponent<Enemy>().cur_hp) {
+                    if (target == null || enemy.cur_hp < target.cur_hp) {
                         target = enemy;
                     }
                 }
-                if (enemy.gameObject.activeSelf && enemy != null) enemy.ReceiveHurt(attack_power);
+                if (enemy.gameObject.activeSelf) enemy.ReceiveHurt(attack_power);
             }
         }
         SetAnimState(ANIME_ATTACK);
