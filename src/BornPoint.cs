@@ -1,7 +1,7 @@
 using UnityEngine;
 public class BornPoint : MonoBehaviour
 {
-    public int[] enemiesRate = new int[12];
+    public int[] enemiesRate = new int[Enemies.KIND_NUM];
     public float range;
     public int maxCount;
     private Transform player;
@@ -16,7 +16,7 @@ public class BornPoint : MonoBehaviour
             player = GameObject.Find("Player").transform;
             enemies = GameObject.Find("Enemies").GetComponent<Enemies>();
             // 根据敌人出现的概率计算总和
-            enemy_rate_array = new int[12];
+            enemy_rate_array = new int[Enemies.KIND_NUM];
             max_rate = 0;
             for (int i = 0; i < enemy_rate_array.Length; i++)
             {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Enemies : MonoBehaviour
 {
-    public GameObject[] enemies_array = new GameObject[12];
+    public GameObject[] enemies_array = new GameObject[KIND_NUM];
     private int kill_num = 0;
 
     public const int KIND_NUM = 12;

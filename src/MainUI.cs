@@ -405,7 +405,7 @@ public class MainUI : MonoBehaviour {
         open_num = PlayerPrefs.GetInt("Wolfopen_num", 1);
         if (kill_num_array == null)
         {
-            kill_num_array = new int[12];
+            kill_num_array = new int[Enemies.KIND_NUM];
             for (int i = 0; i < kill_num_array.Length; i++)
             {
                 kill_num_array[i] = PlayerPrefs.GetInt("Wolfkill_num_array"+i, 0);
