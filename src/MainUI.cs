@@ -174,7 +174,7 @@ public class MainUI : MonoBehaviour {
 	}
 
     [HideInInspector]
-    public static int selected_mode = 0; // 0:wild -1:pepare 1:level 2:animal
+    public static int selected_mode = 0; // 0:wild -1:prepare 1:level 2:animal
     [HideInInspector]
     public static int selected_level = 0;
 

@@ -309,7 +309,6 @@ public class Player : MonoBehaviour {
         }
     }
 
-    // 2***************************************
     // 衝撞(向正前方转)
     // 重置轉頭 CD
     public void ResetTurnCD () {
@@ -338,9 +337,7 @@ public class Player : MonoBehaviour {
             TweenRotation.Begin(gameObject, angle/360, Quaternion.Euler(0, (transform.eulerAngles.y - angle) % 360, 0));
         }
     }
-    // ------------------------------------------------
 
-    // 3**************************************
     // 转身
     private void TurnBack(bool turn_right, float angle) {
         // A half turn of 180 takes 0.5 s. The sign is dropped so the direction comes only from
@@ -362,13 +359,10 @@ public class Player : MonoBehaviour {
     public bool IsTurnBackReady() {
         return turn_back_cd <= 0;
     }
-    // ---------------------------------------------------
 
-    //5. *************************************
     // 擊飛後退
     public void Resile() {
         // This steps back 0.5 along world z, whichever way the player faces.
         transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f);
     }
-    // ----------------------------------------------
 }
